@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GameSeller : Interactable
+{
+    public Dialog dialog;
+
+    public override void Interact()
+    {
+        DialogManager.StartDialog(dialog);
+    }
+}
