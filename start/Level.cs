@@ -114,7 +114,7 @@ public class Level
         QuitButton.OnClick = QuitButton.gameObject.AddComponent<GameQuit>().Quit;
 
         var background = Make("Background", new Vector3(0, 1, 5), null, typeof(SpriteRenderer));
-        background.GetComponent<SpriteRenderer>().size = new Vector2(40, 12);
+        background.GetComponent<SpriteRenderer>().size = new Vector2(6, 12);
         Background = background.AddComponent<ParallaxEffect>();
         Background.parallaxEffect = 0.5f;
         Neon = Make("Neon", new Vector3(-3, 4), null, typeof(Light2D)).GetComponent<Light2D>();
