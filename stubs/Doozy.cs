@@ -27,8 +27,7 @@ namespace Doozy.Engine
 
     public class GameEventMessage : Message
     {
-        public string EventName;
-        public static void SendEvent(string eventName) => Send(eventName, new GameEventMessage { EventName = eventName });
+        public static void SendEvent(string eventName) => Send(eventName, new GameEventMessage());
     }
 }
 
@@ -47,7 +46,7 @@ namespace Doozy.Engine.UI
     /// <summary>Counts as visible, and so clickable, from the start of a show to the start of a hide.</summary>
     public class UIView : MonoBehaviour
     {
-        public const float AnimationDuration = 0.3f;
+        private const float AnimationDuration = 0.3f;
         public UIViewBehavior ShowBehavior = new UIViewBehavior(), HideBehavior = new UIViewBehavior();
         public bool IsVisible;
         private IEnumerator _animation;

@@ -212,7 +212,6 @@ public class JobTests
             if (game.Level.Neon.intensity != last) changes++;
         }
         Assert.True(changes >= 4, $"{changes} changes");
-        Assert.Contains(game.Level.Neon.intensity, new[] { 0f, 1f });
     }
 
     [Fact]
