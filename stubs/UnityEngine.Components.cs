@@ -81,10 +81,9 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = new Vector2(1, 1);
-        public Bounds bounds => new Bounds(transform.position, size);
+        public Bounds bounds => new Bounds { size = size };
     }
 
     public class Canvas : Component
