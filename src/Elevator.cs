@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using Doozy.Engine;
@@ -17,6 +18,8 @@ public class Elevator : Interactable
 
     private CameraFollow _cam;
     private Elevator _targetElevator;
+    private Action<GameEventMessage> _onBlackFadeShown;
+    private Action<GameEventMessage> _onBlackFadeHidden;
 
     public static bool IsUsingElevator { get; private set; }
 
@@ -24,9 +27,15 @@ public class Elevator : Interactable
     {
         _cam = Camera.main.GetComponent<CameraFollow>();
         // Every elevator listens to the same fade messages; the _player check in the coroutines
-        // means only the one that was entered responds.
-        Message.AddListener<GameEventMessage>("BlackFadeShown", msg => { ElevatorEntered(); });
-        Message.AddListener<GameEventMessage>("BlackFadeHidden", msg => { ElevatorQuit(); });
+        // means only the one that was entered responds. OnDestroy removes them again.
+        Message.AddListener<GameEventMessage>("BlackFadeShown", _onBlackFadeShown = msg => { ElevatorEntered(); });
+        Message.AddListener<GameEventMessage>("BlackFadeHidden", _onBlackFadeHidden = msg => { ElevatorQuit(); });
+    }
+
+    private void OnDestroy()
+    {
+        Message.RemoveListener("BlackFadeShown", _onBlackFadeShown);
+        Message.RemoveListener("BlackFadeHidden", _onBlackFadeHidden);
     }
 
     private void Update()

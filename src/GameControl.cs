@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Doozy.Engine;
 using Doozy.Engine.UI;
@@ -38,14 +39,16 @@ public class GameControl : MonoBehaviour
 
     private int _currentPortraitPart;
     private bool _faceRevealed;
+    private Action<GameEventMessage> _onPortraitShown;
+    private Action<GameEventMessage> _onPortraitHidden;
 
     private void Awake()
     {
         // Caps the frame rate at 120.
         Application.targetFrameRate = 120;
 
-        Message.AddListener<GameEventMessage>("PortraitShown", msg => { RevealPortrait(); });
-        Message.AddListener<GameEventMessage>("PortraitHidden", msg => { IsShowingPortrait = false; });
+        Message.AddListener<GameEventMessage>("PortraitShown", _onPortraitShown = msg => { RevealPortrait(); });
+        Message.AddListener<GameEventMessage>("PortraitHidden", _onPortraitHidden = msg => { IsShowingPortrait = false; });
 
         foreach (var gameEvent in QuestCompleteEvents)
         {
@@ -57,6 +60,12 @@ public class GameControl : MonoBehaviour
         Energy = 1;
         SelfEsteem = 0;
         SelfEsteemSlider.value = 0;
+    }
+
+    private void OnDestroy()
+    {
+        Message.RemoveListener("PortraitShown", _onPortraitShown);
+        Message.RemoveListener("PortraitHidden", _onPortraitHidden);
     }
 
     public void UseEnergy()

@@ -11,8 +11,7 @@ public class InvisibleObject : MonoBehaviour
     private Tween _currentTween;
     
     /// <summary>
-    /// Static registry that is never cleared, so destroyed objects stay in the list after a scene
-    /// reload.
+    /// Static registry of the hidden objects; each leaves it when it is destroyed.
     /// </summary>
     private static List<InvisibleObject> _invisibleObjects = new List<InvisibleObject>();
 
@@ -39,6 +38,11 @@ public class InvisibleObject : MonoBehaviour
                 _interactable.isAlwaysActive = true;
             }
         }
+    }
+
+    private void OnDestroy()
+    {
+        _invisibleObjects.Remove(this);
     }
 
     public static void ShowAllObjects()

@@ -1,6 +1,7 @@
 // Doozy UI replacement: Doozy UI is not served by any registry here, so this is a small working
-// version of the calls src/ and the start make: a message bus of named game events, a UIView whose
-// Show and Hide animate for a short time and then call OnFinished.Action, and a UIButton.
+// version of the calls src/ and the start make: a message bus of named game events that listeners
+// join and leave, a UIView whose Show and Hide animate for a short time and then call
+// OnFinished.Action, and a UIButton.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +17,11 @@ namespace Doozy.Engine
         {
             if (!_listeners.TryGetValue(name, out var list)) _listeners[name] = list = new List<Delegate>();
             list.Add(callback);
+        }
+
+        public static void RemoveListener<T>(string name, Action<T> callback) where T : Message
+        {
+            if (_listeners.TryGetValue(name, out var list)) list.Remove(callback);
         }
 
         internal static void Send<T>(string name, T message) where T : Message

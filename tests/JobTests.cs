@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -137,6 +139,9 @@ public class JobTests
         Assert.True(Thing<YellowPoster>(game) != null);
         Play(Talk("YellowPoster", 1), game);
         Assert.True(Thing<YellowPoster>(game) == null);
+        // A gone pick-up leaves the registry that looking up shows and hides.
+        var registry = typeof(InvisibleObject).GetField("_invisibleObjects", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.DoesNotContain((List<InvisibleObject>)registry.GetValue(null), o => o == null);
     }
 
     [Fact]
