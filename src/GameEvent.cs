@@ -2,21 +2,21 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public abstract class GameEvent<T> : ScriptableObject
+[CreateAssetMenu(fileName = "New GameEvent", menuName = "ScriptableObjects/GameEvent", order = 0)]
+public class GameEvent : ScriptableObject
 {
     public bool debug = false;
 
     /// <summary>
-    /// Starts with an empty handler, so Raise never invokes a null delegate, even with no
-    /// subscribers.
+    /// The empty starting handler keeps Raise from hitting null when nothing has subscribed.
     /// </summary>
-    public event Action<T> EventListeners = (a) => { };
+    public event Action EventListeners = () => { };
 
-    public void Raise(T item)
+    public void Raise()
     {
         if(debug)
-            Debug.Log("Raising " + name + " with parameter: " + item);
+            Debug.Log("Raising " + name);
         
-        EventListeners(item);
+        EventListeners();
     }
 }
